@@ -127,25 +127,13 @@ public static class Program
     {
         var screen = new StringBuilder();
         foreach (GameObject o in Engine.ActiveObjects())
-        {
-            screen.Append(o.name);
-            Text text = o.GetComponent<Text>();
-            if (text != null)
-                screen.Append(" \"" + text.text + "\" " + text.color);
-            if (o.GetComponent<Image>() != null)
-                screen.Append(" " + o.GetComponent<Image>().color);
-            if (o.GetComponent<CanvasGroup>() != null)
-                screen.Append(" alpha " + F(o.GetComponent<CanvasGroup>().alpha));
-            if (o.GetComponent<Rigidbody2D>() != null)
-                screen.Append(" at " + o.GetComponent<Rigidbody2D>().position);
-            if (o.transform is RectTransform)
-                screen.Append(" scale " + F(o.transform.localScale.x));
-            if (o.GetComponent<AudioSource>()?.isPlaying == true)
-                screen.Append(" playing at volume " + F(o.GetComponent<AudioSource>().volume));
-            if (o.GetComponent<Camera>() != null)
-                screen.Append(" background " + o.GetComponent<Camera>().backgroundColor);
-            screen.Append('\n');
-        }
+            screen.AppendLine(o.name + (o.GetComponent<Text>() is Text text ? $" \"{text.text}\" {text.color}" : "")
+                + (o.GetComponent<Image>() is Image image ? " " + image.color : "")
+                + (o.GetComponent<CanvasGroup>() is CanvasGroup group ? " alpha " + F(group.alpha) : "")
+                + (o.GetComponent<Rigidbody2D>() is Rigidbody2D body ? " at " + body.position : "")
+                + (o.transform is RectTransform rect ? " scale " + F(rect.localScale.x) : "")
+                + (o.GetComponent<AudioSource>() is AudioSource { isPlaying: true } sound ? " playing at volume " + F(sound.volume) : "")
+                + (o.GetComponent<Camera>() is Camera camera ? " background " + camera.backgroundColor : ""));
         return screen.Append("--\n").ToString();
     }
 
