@@ -123,7 +123,7 @@ public static class Program
     }
 
     /// <summary>Each active object with its text, alpha, colour, position or scale; playing sounds; the camera's colour.</summary>
-    public static string Screen()
+    static string Screen()
     {
         var screen = new StringBuilder();
         foreach (GameObject o in Engine.ActiveObjects())
