@@ -88,7 +88,7 @@ public class GameTests
     {
         GameController game = Play();
         Rigidbody2D neko = Object.FindObjectsOfType(typeof(Neko)).Cast<Neko>().Single().rb;
-        while (game.Score == 0)
+        for (int frame = 0; game.Score == 0 && frame < 120; frame++)
             Run("wait 0.02");
         Assert.False(neko.simulated);
         Run("wait 0.02");
