@@ -152,7 +152,7 @@ public class GameController : MonoBehaviour
 
     public void UnpauseGame()
     {
-        GameState = GameStates.PLAYING;
+        GameState = GameStarted ? GameStates.PLAYING : GameStates.PREGAME;
         Time.timeScale = 1;
         UpdateUI();
     }

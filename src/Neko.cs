@@ -14,7 +14,7 @@ public class Neko : MonoBehaviour
 	
 	void Update ()
     {
-        if (GameController.obj.GameState != GameStates.PLAYING || GameController.obj.GameState != GameStates.PREGAME)
+        if (GameController.obj.GameState == GameStates.PLAYING || GameController.obj.GameState == GameStates.PREGAME)
             rb.MovePosition(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 
         // Counts down the pause set in OnCollisionEnter2D, then turns physics back on.

@@ -80,7 +80,8 @@ public class GameTests
     public void NekoFollowsTheMouse()
     {
         Game();
-        Assert.Contains("Neko at (5.00, -5.00)", Run("mouse 620 100", "wait 0.1"));
+        Assert.Contains("Neko at (0.00, 0.00)", Run("mouse 620 100", "wait 0.1"));
+        Assert.Contains("Neko at (5.00, -5.00)", Run("click INPUT_CloseInstructions", "wait 0.1"));
     }
 
     [Fact]
@@ -140,6 +141,9 @@ public class GameTests
         Assert.Equal(lemon, game.LemonRB.position);
         Assert.DoesNotContain("Pause panel", Run("click INPUT_UnpauseGame", "wait 0.1"));
         Assert.NotEqual(lemon, game.LemonRB.position);
+        game = Game();
+        Run("click INPUT_CloseInstructions", "click INPUT_PauseGame", "click INPUT_UnpauseGame", "wait 3.1");
+        Assert.False(game.LemonRB.isKinematic);
     }
 
     [Fact]
