@@ -115,8 +115,8 @@ public class GameController : MonoBehaviour
         {
             img.color = UIColor;
         }
-        foreach (var img in UIText)
-            img.color = UIColor;
+        foreach (var text in UIText)
+            text.color = UIColor;
         UpdateUI();
     }
 
